@@ -152,10 +152,18 @@ namespace UnityEngine
 			SceneManager.invokes.Add((this, methodName, time));
 		}
 
-		// Messages are found by name, private ones too, as the engine does.
+		// Messages are found by name, private ones too; as in the engine, a script's exception is
+		// printed and the frame goes on.
 		internal void Send(string methodName, params object[] args)
 		{
-			GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
+			try
+			{
+				GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Console.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+			}
 		}
 	}
 
