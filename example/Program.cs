@@ -69,7 +69,7 @@ public static class Program
 	// An object of the scene by name, active ones first, as an inspector reference reaches hidden ones too.
 	static GameObject Named(string name)
 	{
-		return SceneManager.objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).First();
+		return SceneManager.objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault() ?? throw new ArgumentException("no object named " + name);
 	}
 
 	static void Show()
