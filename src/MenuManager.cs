@@ -68,14 +68,14 @@ using UnityEngine.SceneManagement;
         SwitchCars();
 
         
-        // Passed reads as 0 when absent, so the first level is always unlocked. Passed must not
-        // exceed Levels.Length, or the loop throws.
+        // Passed reads as 0 when absent, so the first level is always unlocked. Passed may
+        // exceed Levels.Length, so the loop stops at the last level.
         if (PlayerPrefs.GetInt("Passed")==0)
         {
             PlayerPrefs.SetInt("Passed", 1);
         }
         
-        for (int i = 0; i < PlayerPrefs.GetInt("Passed"); i++)
+        for (int i = 0; i < PlayerPrefs.GetInt("Passed") && i < Levels.Length; i++)
         {
 
             Levels[i].interactable = true;
@@ -93,7 +93,7 @@ using UnityEngine.SceneManagement;
 
     public void Next()
     {
-        if (Counter < 5)
+        if (Counter < 4)
         {
             Counter++;
         }
@@ -109,8 +109,7 @@ using UnityEngine.SceneManagement;
     }
     public void SwitchCars()
     {
-        // At most one car is active at a time. Values with no case, such as 5, leave the current
-        // cars unchanged.
+        // At most one car is active at a time.
         switch (Counter)
         {
             case 0:
@@ -163,8 +162,8 @@ using UnityEngine.SceneManagement;
     }
     public void Play()
     {
-        Mainmenu.SetActive(true);
-        LevelSelection.SetActive(false);
+        Mainmenu.SetActive(false);
+        LevelSelection.SetActive(true);
         // The next interstitial is requested right after showing this one, so one can be loaded
         // for the next call.
         GoogleMobileAdsScript.Instance.ShowInterstitial();

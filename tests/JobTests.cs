@@ -55,6 +55,37 @@ public class JobTests
 	}
 
 	[Fact]
+	public void MenuOpensWithPassedPastTheLastLevel()
+	{
+		Boot();
+		PlayerPrefs.SetInt("Passed", 11);
+		Application.LoadLevel(1);
+		var shown = Play("wait 0.1", "MenuManager.Play", "show");
+		Assert.DoesNotContain("Exception", shown);
+		Assert.Contains("Canvas/LevelSelection/Level10 button on", shown);
+	}
+
+	[Fact]
+	public void PlayOpensLevelSelectionWithAnInterstitial()
+	{
+		var shown = Boot("MenuManager.Play", "show");
+		Assert.Contains("interstitial YOUR_INTERSTITIAL_AD_ID shown", shown);
+		Assert.Contains("Canvas/LevelSelection/Level1 button on", shown);
+		Assert.DoesNotContain("Mainmenu", shown);
+	}
+
+	[Fact]
+	public void ShowroomStepsThroughTheFiveCars()
+	{
+		var shown = Boot("MenuManager.SelectLevel 1", "MenuManager.Next", "MenuManager.Next", "MenuManager.Next", "MenuManager.Next", "show");
+		Assert.Contains("  Car5\n", shown);
+		shown = Play("MenuManager.Next", "MenuManager.Back", "show");
+		Assert.Contains("  Car4\n", shown);
+		Assert.DoesNotContain("Car5", shown);
+		Assert.DoesNotMatch("  Car[0-9]\n", Play("MenuManager.BackToMain", "show"));
+	}
+
+	[Fact]
 	public void PickALevelStoresItAndOpensCarSelection()
 	{
 		var shown = Boot("MenuManager.PlayLevel 2", "show");
