@@ -210,8 +210,8 @@ public class GameManager : MonoBehaviour {
 			activeCar.transform.rotation = spawnPoint [9].transform.rotation;
 		}
 		RCC_Settings.Instance.controllerType = RCC_Settings.ControllerType.Mobile;
-		RCC_Settings.Instance.useSteeringWheelForSteering = false;
-		RCC_Settings.Instance.useAccelerometerForSteering = false;
+		RCC_Settings.Instance.useSteeringWheelForSteering = PlayerPrefs.GetInt ("Settings") == 1;
+		RCC_Settings.Instance.useAccelerometerForSteering = PlayerPrefs.GetInt ("Settings") == 2;
 		Once = true;
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 		rewardBasedVideo.OnAdRewarded+= this.HandleRewardBasedVideoRewarded;
@@ -235,14 +235,16 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 		// Example: with maxValue 300 the reward panel appears from 275 s and game over fires at
-		// 299.5 s. Both checks repeat every frame while true.
-		if (TimeSlider.value > TimeSlider.maxValue - 25f) 
+		// 299.5 s. Each check fires once.
+		if (TimeSlider.value > TimeSlider.maxValue - 25f && OnceRewarded == true) 
 		{
 			RewardedFunc ();
+			OnceRewarded = false;
 		}
-		if (TimeSlider.value > TimeSlider.maxValue - .5f) 
+		if (TimeSlider.value > TimeSlider.maxValue - .5f && ShowGameOver == true) 
 		{
 			GameOverFunc ();
+			ShowGameOver = false;
 		}
 		// The flag schedules completion only once. Invoke uses scaled time, so the 5 second delay
 		// stretches if the game is paused.
@@ -293,11 +295,12 @@ public class GameManager : MonoBehaviour {
 		GameOverFunc ();
 	}
 	/// <summary>
-	/// Game over runs on every close, whether or not the reward handler ran.
+	/// Game over runs only on a close without the reward, since the reward handler takes RewardPanel down.
 	/// </summary>
 	public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
 	{
-		GameOverFunc ();
+		if (RewardPanel.activeSelf)
+			GameOverFunc ();
 		print ("saaszxss");
 	}
 
@@ -338,7 +341,7 @@ public class GameManager : MonoBehaviour {
 		print (PlayerPrefs.GetInt ("Level"));
 		// Missing keys read as 0. Passed rises only when the level played is the furthest reached.
 		// Example: Passed 3, Level 3 gives 4, while Level 2 leaves it at 3.
-		if (PlayerPrefs.GetInt ("Passed") >= PlayerPrefs.GetInt ("Level")) 
+		if (PlayerPrefs.GetInt ("Passed") == PlayerPrefs.GetInt ("Level")) 
 		{
 			PlayerPrefs.SetInt ("Passed", PlayerPrefs.GetInt ("Passed") + 1);
 		}

@@ -163,6 +163,50 @@ public class JobTests
 	}
 
 	[Fact]
+	public void SteeringChoiceReachesTheLevel()
+	{
+		var shown = Boot("MenuManager.Steering", "MenuManager.PlayLevel 1", "MenuManager.SelectButton", "wait 0.2", "show");
+		Assert.Contains("Settings 1", shown);
+		Assert.Contains("steering wheel True, accelerometer False", shown);
+	}
+
+	[Fact]
+	public void LastWreckCompletesTheLevelAndRaisesPassedOnlyForTheFurthest()
+	{
+		var shown = Level(1, "hit Opponent1 100", "hit Opponent2 100", "hit Opponent3 100", "wait 4.9", "show");
+		Assert.DoesNotContain("LevelCompletePanel", shown);
+		shown = Play("wait 0.2", "show");
+		Assert.Contains("Level Complete", shown);
+		Assert.Contains("Canvas/LevelCompletePanel", shown);
+		Assert.Contains("interstitial", shown);
+		Assert.Contains("Passed 2,", shown);
+		shown = Play("GameManager.Restart", "wait 0.2", "hit Opponent1 100", "hit Opponent2 100", "hit Opponent3 100", "wait 5.1", "show");
+		Assert.Contains("Canvas/LevelCompletePanel", shown);
+		Assert.Contains("Passed 2,", shown);
+	}
+
+	[Fact]
+	public void TimeRunningOutOffersARewardOnce()
+	{
+		Assert.DoesNotContain("RewardPanel", Level(1, "wait 274", "show"));
+		var shown = Play("wait 1", "show");
+		Assert.Contains("Canvas/RewardPanel", shown);
+		Assert.Contains("time scale 0.0001,", shown);
+		shown = Play("GameManager.NahFuckyou", "wait 1", "show");
+		Assert.Contains("Canvas/GameOverPanel", shown);
+		Assert.DoesNotContain("RewardPanel", shown);
+		Assert.Single(Regex.Matches(shown, "Unity Ads: video shown"));
+		shown = Level(1, "wait 276", "GameManager.YeahGimmeExtraTime", "wait 1", "show");
+		Assert.Contains("rewarded video YOUR_REWARDED_AD_ID shown", shown);
+		Assert.Contains("time scale 1,", shown);
+		Assert.DoesNotContain("Panel", shown);
+		shown = Play("wait 24", "show");
+		Assert.Single(Regex.Matches(shown, "Game Over"));
+		Assert.Contains("Canvas/GameOverPanel", shown);
+		Assert.DoesNotContain("RewardPanel", shown);
+	}
+
+	[Fact]
 	public void PauseAndResume()
 	{
 		var shown = Level(1, "GameManager.Pause", "show");
