@@ -221,6 +221,13 @@ public class GameManager : MonoBehaviour {
 		GoogleMobileAdsScript.Instance.RequestInterstitial ();
 	}
 
+	// The video ad outlives the scene, so a destroyed manager lets go of its handlers.
+	void OnDestroy()
+	{
+		rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+	}
+
 	void Update()
 	{
 		// Counts scaled seconds, so the near-zero time scales used by the panels practically stop
@@ -278,6 +285,10 @@ public class GameManager : MonoBehaviour {
 		string type = args.Type;
 		double amount = args.Amount;
 		Time.timeScale = 1;
+		// The video buys 25 more seconds, and the level goes on with its sound and coins.
+		TimeSlider.value -= 25f;
+		AudioListener.volume = 1;
+		coins.SetActive (true);
 		MiniMap.SetActive (true);
 		RewardPanel.SetActive (false);
 		GameOverPanel.SetActive (false);

@@ -58,6 +58,7 @@ namespace UnityEngine.SceneManagement
 
 		static void Kill(GameObject o)
 		{
+			o.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToList().ForEach(b => b.Send("OnDestroy"));
 			o.destroyed = true;
 			o.components.ForEach(c => c.destroyed = true);
 			objects.Remove(o);

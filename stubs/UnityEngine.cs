@@ -78,8 +78,11 @@ namespace UnityEngine
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
+		// As in the engine, a destroyed object throws when it is used.
 		public void SetActive(bool value)
 		{
+			if (destroyed)
+				throw new InvalidOperationException("The object " + name + " has been destroyed but you are still trying to access it.");
 			activeSelf = value;
 		}
 

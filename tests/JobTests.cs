@@ -198,12 +198,18 @@ public class JobTests
 		Assert.Single(Regex.Matches(shown, "Unity Ads: video shown"));
 		shown = Level(1, "wait 276", "GameManager.YeahGimmeExtraTime", "wait 1", "show");
 		Assert.Contains("rewarded video YOUR_REWARDED_AD_ID shown", shown);
-		Assert.Contains("time scale 1,", shown);
+		Assert.Contains("time scale 1, volume 1", shown);
+		Assert.Contains("Canvas/Coins", shown);
 		Assert.DoesNotContain("Panel", shown);
-		shown = Play("wait 24", "show");
+		Assert.DoesNotContain("Game Over", Play("wait 24"));
+		shown = Play("wait 25", "show");
 		Assert.Single(Regex.Matches(shown, "Game Over"));
 		Assert.Contains("Canvas/GameOverPanel", shown);
 		Assert.DoesNotContain("RewardPanel", shown);
+		// A restarted level's video reaches only the manager of the scene now loaded.
+		shown = Play("GameManager.Restart", "wait 0.2", "wait 276", "GameManager.YeahGimmeExtraTime", "show");
+		Assert.Contains("time scale 1, volume 1", shown);
+		Assert.DoesNotContain("Panel", shown);
 	}
 
 	[Fact]
