@@ -101,8 +101,7 @@ public class GameManager : MonoBehaviour {
 
 	public void RequestRewardBasedVideo()
 	{
-		string adUnitId = rewardedAdID;
-		rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), adUnitId);
+		rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), rewardedAdID);
 	}
 	// Use this for initialization
 	void Start () 
@@ -282,8 +281,6 @@ public class GameManager : MonoBehaviour {
 	}
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{
-		string type = args.Type;
-		double amount = args.Amount;
 		Time.timeScale = 1;
 		// The video buys 25 more seconds, and the level goes on with its sound and coins.
 		TimeSlider.value -= 25f;

@@ -21,11 +21,11 @@ public class loadingGamePlay : MonoBehaviour {
 			// Levels cycle over three scenes: 1, 4, 7 load GamePlay; 2, 5, 8 load GamePlay 1; 3,
 			// 6, 9, 10 load GamePlay 2. Any other value starts no load.
 			if (PlayerPrefs.GetInt ("Level") == 1 || PlayerPrefs.GetInt ("Level") == 4 || PlayerPrefs.GetInt ("Level") == 7) {
-				AsyncOperation async = Application.LoadLevelAsync ("GamePlay");
+				Application.LoadLevelAsync ("GamePlay");
 			} else if (PlayerPrefs.GetInt ("Level") == 2 || PlayerPrefs.GetInt ("Level") == 5 || PlayerPrefs.GetInt ("Level") == 8) {
-				AsyncOperation async = Application.LoadLevelAsync ("GamePlay 1");
+				Application.LoadLevelAsync ("GamePlay 1");
 			} else if (PlayerPrefs.GetInt ("Level") == 3 || PlayerPrefs.GetInt ("Level") == 6 || PlayerPrefs.GetInt ("Level") == 9 || PlayerPrefs.GetInt ("Level") == 10) {
-				AsyncOperation async = Application.LoadLevelAsync ("GamePlay 2");
+				Application.LoadLevelAsync ("GamePlay 2");
 			}
 		
 			// Shown even when no scene load was started.

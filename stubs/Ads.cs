@@ -28,8 +28,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type;
-		public double Amount;
 	}
 
 	public class InterstitialAd
@@ -83,7 +81,7 @@ namespace GoogleMobileAds.Api
 				return;
 			Console.WriteLine("Google Mobile Ads: rewarded video " + loadedId + " shown");
 			loadedId = null;
-			OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
+			OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

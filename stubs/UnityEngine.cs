@@ -286,10 +286,9 @@ namespace UnityEngine
 			SceneManager.pending = index;
 		}
 
-		public static AsyncOperation LoadLevelAsync(string levelName)
+		public static void LoadLevelAsync(string levelName)
 		{
 			SceneManager.pending = Array.FindIndex(SceneManager.scenes, s => s.name == levelName);
-			return new AsyncOperation();
 		}
 
 		public static void OpenURL(string url)
@@ -301,10 +300,6 @@ namespace UnityEngine
 		{
 			Environment.Exit(0);
 		}
-	}
-
-	public class AsyncOperation
-	{
 	}
 
 	// No art ships here: each resource is a blank object, outside the scene, holding the asked component.
