@@ -35,7 +35,7 @@ public class GetSideHit : MonoBehaviour
 			string strS = v.ToString () + "  Hit";
 			// The hit text shows at most once every 1.5 seconds.
 			if (v > 0 && CanDisplay == true) {
-				FloatingTextController.CreateFloatingText (strS, Player.transform.transform);
+				FloatingTextController.CreateFloatingText (strS, Player.transform);
 				Invoke ("ChangeBool", 1.5f);
 				CanDisplay = false;
 			}

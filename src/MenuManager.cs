@@ -240,9 +240,9 @@ using UnityEngine.SceneManagement;
 
 
             // The unlock flag is keyed by the name of the button's parent object.
-            PlayerPrefs.SetString(buyButton.transform.parent.gameObject.name.ToString(), "Unlocked");
+            PlayerPrefs.SetString(buyButton.transform.parent.gameObject.name, "Unlocked");
             coins.text = PlayerPrefs.GetInt("Coins", 0).ToString();
-            buyButton.gameObject.SetActive(false);
+            buyButton.SetActive(false);
             GameObject.Find("GunPrice").GetComponent<Image>().enabled = false;
             GameObject.Find("GunPrice").transform.GetChild(0).gameObject.SetActive(false);
             GameObject.Find("GunPrice").transform.GetChild(1).gameObject.SetActive(false);

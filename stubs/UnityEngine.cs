@@ -68,11 +68,6 @@ namespace UnityEngine
 			SceneManager.objects.Add(this);
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public bool activeInHierarchy
 		{
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
