@@ -14,12 +14,12 @@ public class GetSideHit : MonoBehaviour
 	private AudioSource crashSound;
 	public AudioClip[] crashClips;
 	private bool CanDisplay;
-	private bool check;
+	private bool wrecked;
 	public Text coins;
 	void Start()
 	{
 		coins.text = PlayerPrefs.GetInt ("Coins", 0).ToString ();
-		check = false;
+		wrecked = false;
 		Damage.maxValue = EnterSliderValue;
 		CanDisplay = true;
 		Player = GameObject.FindGameObjectWithTag ("Player");
@@ -32,10 +32,10 @@ public class GetSideHit : MonoBehaviour
 			// below 0.98 never wrecks the car.
 			Damage.value += (col.relativeVelocity.magnitude / 100);
 			int v = (int)(col.relativeVelocity.magnitude);
-			string strS = v.ToString () + "  Hit";
+			string hitText = v.ToString () + "  Hit";
 			// The hit text shows at most once every 1.5 seconds.
 			if (v > 0 && CanDisplay == true) {
-				FloatingTextController.CreateFloatingText (strS, Player.transform);
+				FloatingTextController.CreateFloatingText (hitText, Player.transform);
 				Invoke ("ChangeBool", 1.5f);
 				CanDisplay = false;
 			}
@@ -54,14 +54,14 @@ public class GetSideHit : MonoBehaviour
 		{
 			this.GetComponent<RCC_CarControllerV3> ().enabled = false;
 			this.GetComponent<RCC_AICarController> ().enabled = false;
-			// check makes sure the target count drops once and 100 coins are paid once per car.
-			if (check == false) {
+			// wrecked makes sure the target count drops once and 100 coins are paid once per car.
+			if (wrecked == false) {
 				GameManager.targets--;
 				print ("targets: " + GameManager.targets);
 				Invoke ("DestroyFunc", 5f);
 				PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + 100);
 				coins.text = PlayerPrefs.GetInt ("Coins", 0).ToString ();
-				check = true;
+				wrecked = true;
 			}
 		}
 	}

@@ -229,13 +229,13 @@ using UnityEngine.SceneManagement;
     {
         // The price comes from the GunPrice text and must parse as an integer, or this throws.
         // With too few coins nothing changes.
-        int number = Int32.Parse(GameObject.Find("GunPrice").GetComponentInChildren<Text>().text);
-            if (PlayerPrefs.GetInt("Coins",0) < number)
+        int price = Int32.Parse(GameObject.Find("GunPrice").GetComponentInChildren<Text>().text);
+            if (PlayerPrefs.GetInt("Coins",0) < price)
         {
         }
         else
         {
-            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", 0) - number);
+            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", 0) - price);
            
 
 
