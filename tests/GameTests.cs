@@ -9,7 +9,7 @@ using Xunit;
 // The engine's state is static, so the tests run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
 	readonly StringWriter output = new StringWriter();
 
